@@ -1,0 +1,187 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
+
+/// <summary>
+/// A variant without sensors, reversing or respawn. After set lap counts it also forces fixed steer
+/// angles and front brake torque on the cars named AI1, AI2 and AI3.
+/// </summary>
+[Serializable]
+[AddComponentMenu("CarPhys/AIScripts/AICarScript")]
+public class AIRaceSteering : MonoBehaviour
+{
+    public Vector3 centerOfMass;
+
+    public Array path;
+
+    public Transform pathGroup;
+
+    public float maxSteer = 15f;
+
+    public WheelCollider wheelFL;
+
+    public WheelCollider wheelFR;
+
+    public WheelCollider wheelRL;
+
+    public WheelCollider wheelRR;
+
+    public int currentPathObj;
+
+    public float distFromPath = 20;
+
+    public float maxTorque = 50;
+
+    public float currentSpeed;
+
+    public float topSpeed = 150;
+
+    public float decellarationSpeed = 10;
+
+    public Renderer breakingMesh;
+
+    public Material idleBreakLight;
+
+    public Material activeBreakLight;
+
+    public bool isBreaking;
+
+    public bool inSector;
+
+    public bool isControll;
+
+    public int[] gearRatio;
+
+    public laps Lap;
+
+    public virtual void Start()
+    {
+        GetComponent<Rigidbody>().centerOfMass = centerOfMass;
+        GetPath();
+    }
+
+    public virtual void GetPath()
+    {
+        Array array = (Array)pathGroup.GetComponentsInChildren(typeof(Transform));
+        path = new Array();
+        Transform transform;
+        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)array);
+        while (enumerator.MoveNext())
+        {
+            object current = enumerator.Current;
+            if (!(current is Transform)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
+            transform = (Transform)current;
+            path.Add((object)transform);
+            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)transform);
+        }
+    }
+
+    /// <summary>
+    /// Unlike AICarScript, i ends on the first threshold above the speed. With {20,40,60} at 45 the
+    /// band is 40..60, so pitch = 1.25 and stays between 1 and 2 within a band.
+    /// </summary>
+    public virtual void EngineSound()
+    {
+        var i = 0;
+        for (; i < (int)(UnityScript.Lang.Extensions.get_length((System.Array)gearRatio)); i++)
+        {
+            if (!(gearRatio[i] <= currentSpeed))
+            {
+                break;
+            }
+        }
+        float minValue = 0;
+        float maxValue = 0;
+        if ((int)i == 0) minValue = 0; else minValue = gearRatio[i - 1];
+        maxValue = gearRatio[i];
+        var pitch = (float)(currentSpeed - minValue) / (float)(maxValue - minValue) + 1;
+        GetComponent<AudioSource>().pitch = (float)pitch;
+    }
+
+    public virtual void Update()
+    {
+        GetSteer();
+        if (isControll) Move();
+        BreakingEffect();
+        EngineSound();
+        // Thresholds differ: AI1 after more than 1 lap, AI2 and AI3 after more than 2. These
+        // values are rewritten every frame, so whether they or the car's own steering hold depends
+        // on script execution order.
+        if (laps.AI3Laps > 2)
+        {
+            ((AICarScript)(GameObject.Find("AI3").GetComponent(typeof(AICarScript)))).wheelFL.steerAngle = (float)25;
+            ((AICarScript)(GameObject.Find("AI3").GetComponent(typeof(AICarScript)))).wheelFR.steerAngle = (float)25;
+            ((AICarScript)(GameObject.Find("AI3").GetComponent(typeof(AICarScript)))).wheelFL.brakeTorque = (float)100;
+            ((AICarScript)(GameObject.Find("AI3").GetComponent(typeof(AICarScript)))).wheelFR.brakeTorque = (float)100;
+        }
+        if (laps.AI1Laps > 1)
+        {
+            ((AICarScript)(GameObject.Find("AI1").GetComponent(typeof(AICarScript)))).wheelFL.steerAngle = (float)45;
+            ((AICarScript)(GameObject.Find("AI1").GetComponent(typeof(AICarScript)))).wheelFR.steerAngle = (float)45;
+            ((AICarScript)(GameObject.Find("AI1").GetComponent(typeof(AICarScript)))).wheelFL.brakeTorque = (float)100;
+            ((AICarScript)(GameObject.Find("AI1").GetComponent(typeof(AICarScript)))).wheelFR.brakeTorque = (float)100;
+        }
+        if (laps.AI2Laps > 2)
+        {
+            ((AICarScript)(GameObject.Find("AI2").GetComponent(typeof(AICarScript)))).wheelFL.steerAngle = (float)-35;
+            ((AICarScript)(GameObject.Find("AI2").GetComponent(typeof(AICarScript)))).wheelFR.steerAngle = (float)-35;
+            ((AICarScript)(GameObject.Find("AI2").GetComponent(typeof(AICarScript)))).wheelFL.brakeTorque = (float)100;
+            ((AICarScript)(GameObject.Find("AI2").GetComponent(typeof(AICarScript)))).wheelFR.brakeTorque = (float)100;
+        }
+    }
+
+    public virtual void FixedUpdate()
+    {
+    }
+
+    public virtual void GetSteer()
+    {
+        Transform aiPath = path[currentPathObj] as Transform;
+        Vector3 relativeVector = transform.InverseTransformPoint(new Vector3(aiPath.position.x, aiPath.position.y, aiPath.position.z));
+        float newSteer = (float)(maxSteer * (relativeVector.x / relativeVector.magnitude));
+        wheelFL.steerAngle = (float)newSteer;
+        wheelFR.steerAngle = (float)newSteer;
+        if (!(relativeVector.magnitude > distFromPath))
+        {
+            currentPathObj++;
+        }
+        if (currentPathObj >= path.length)
+        {
+            currentPathObj = 0;
+        }
+    }
+
+    public virtual void Move()
+    {
+        currentSpeed = (float)(6 * wheelRL.radius * wheelRL.rpm * 60) / 1000;
+        currentSpeed = Mathf.Round((float)currentSpeed);
+        // This variant has no reverse branch, so drive torque is always forward.
+        if (!(currentSpeed > topSpeed) && !inSector)
+        {
+            wheelRL.motorTorque = maxTorque;
+            wheelRR.motorTorque = maxTorque;
+            wheelRL.brakeTorque = (float)0;
+            wheelRR.brakeTorque = (float)0;
+        }
+        else if (!inSector)
+        {
+            wheelRL.motorTorque = (float)0;
+            wheelRR.motorTorque = (float)0;
+            wheelRL.brakeTorque = decellarationSpeed;
+            wheelRR.brakeTorque = decellarationSpeed;
+        }
+    }
+
+    public virtual void BreakingEffect()
+    {
+        if (isBreaking)
+            breakingMesh.material = activeBreakLight;
+        else
+            breakingMesh.material = idleBreakLight;
+    }
+
+    public virtual void Main()
+    {
+    }
+}

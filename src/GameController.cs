@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so attaching it adds no behaviour.
+/// </summary>
+[System.Serializable]
+public class GameController : MonoBehaviour {
+}
