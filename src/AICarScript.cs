@@ -176,6 +176,7 @@ public class AICarScript : MonoBehaviour
 
     public virtual void FixedUpdate()
     {
+        Sensors();
     }
 
     public virtual void GetSteer()

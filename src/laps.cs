@@ -31,7 +31,7 @@ public class laps : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Player entry only sets lapes. AI1 and AI2 entries add one to their counts.
+	/// Player entry only sets lapes. AI1, AI2 and AI3 entries add one to their counts.
 	/// </summary>
 	public virtual void OnTriggerEnter ( Collider  box  ){
 		if(box.gameObject.tag == "PlayerCar"){
@@ -46,6 +46,10 @@ public class laps : MonoBehaviour {
 		if(box.gameObject.tag == "AI2"){
 				AI2Laps++;
 				
+		}
+		
+		if(box.gameObject.tag == "AI3"){
+				AI3Laps++;
 		}
 	
 	}
