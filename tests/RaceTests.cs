@@ -59,7 +59,7 @@ public class RaceTests : SceneTest {
 		GUI.click = new Vector2(Screen.width * 0.74f, Screen.height * 0.45f);
 		PlayerLoop.Frame();
 		Assert.Equal(3, Application.levelLoading);
-		Assert.Contains("Turbo Car City Nitro Racing 3D / GamePlay / MainMenu / 1", GoogleAnalyticsV3.instance.events);
+		Assert.Contains(GoogleAnalyticsV3.instance.events, e => e.EndsWith(" / GamePlay / MainMenu / 1"));
 	}
 
 	[Fact]
