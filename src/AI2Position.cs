@@ -31,8 +31,8 @@ public virtual void Update (){
 
 public virtual void OnTriggerEnter ( Collider  box  ){	
 	if(box.gameObject.tag == "CheckPoint"){
-		// On level 4, index 19 resets to 0 instead of advancing.
-		if(Application.loadedLevel == 4 && CheckpointIndex == 19){
+		// On level 4 the index wraps to 0 instead of reaching 19.
+		if(Application.loadedLevel == 4 && CheckpointIndex == 18){
 			CheckpointIndex = 0;
 		} else {
 			CheckpointIndex++;

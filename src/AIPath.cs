@@ -18,6 +18,7 @@ public class AIPath : MonoBehaviour
     public virtual void OnDrawGizmos()
     {
         Gizmos.color = rayColor;
+        path = new Array();
         Array array = (Array)((Component)transform).GetComponentsInChildren(typeof(Transform));
         Transform child;
         System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)array);
@@ -43,9 +44,8 @@ public class AIPath : MonoBehaviour
                 UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, (object)transform2);
             }
         }
-        // The loop stops one short of the end and draws from i-1 to i, so no segment reaches the
-        // last entry.
-        for (int i = 0; i < path.length - 1; i++)
+        // Draws from i-1 to i, so the last segment closes the route back at this object.
+        for (int i = 0; i < path.length; i++)
         {
             Transform aiPath = path[i] as Transform;
             Vector3 pos1 = aiPath.position;

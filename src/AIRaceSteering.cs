@@ -78,13 +78,14 @@ public class AIRaceSteering : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike AICarScript, i ends on the first threshold above the speed. With {20,40,60} at 45 the
-    /// band is 40..60, so pitch = 1.25 and stays between 1 and 2 within a band.
+    /// Unlike AICarScript, i ends on the first threshold above the speed, or on the last one when
+    /// the speed reaches them all. With {20,40,60} at 45 the band is 40..60, so pitch = 1.25 and
+    /// stays between 1 and 2 within a band; above 60 it keeps rising in the top band.
     /// </summary>
     public virtual void EngineSound()
     {
         var i = 0;
-        for (; i < (int)(UnityScript.Lang.Extensions.get_length((System.Array)gearRatio)); i++)
+        for (; i < (int)(UnityScript.Lang.Extensions.get_length((System.Array)gearRatio)) - 1; i++)
         {
             if (!(gearRatio[i] <= currentSpeed))
             {

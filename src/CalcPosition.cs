@@ -62,12 +62,12 @@ public float VehicleIndex;
 		int[] AIPoints  = new int[]{ AI1Pos.CheckpointIndex / 2, AI2Pos.CheckpointIndex / 2, AI3Pos.CheckpointIndex / 2 };
 		int[] Laps  = new int[]{ this.FinishScript.AI1Laps, this.FinishScript.AI2Laps, this.FinishScript.AI3Laps };
 	for(int Lap = 0; Lap < 3; Lap++){
-		 // Laps decide first. When not ahead on laps, the higher checkpoint index wins, and on an
-		 // equal index the shorter distance to the next checkpoint wins.
+		 // Laps decide first. On equal laps the higher checkpoint index wins, and on an equal
+		 // index the shorter distance to the next checkpoint wins.
 		 if(this.FinishScript.CarLaps > Laps[Lap]){ // Greater than AI Lap => Position Up
 				if(position > 1){
 				position--;}
-			} else{
+			} else if(this.FinishScript.CarLaps == Laps[Lap]){
 		
 		 // CarPos is indexed by the saved Vehicle setting, which must be below CarPos.Length.
 		 if(CarPos[PlayerPrefs.GetInt("Vehicle")].CheckpointIndex > AIPoints[Lap]){

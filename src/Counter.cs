@@ -27,25 +27,26 @@ public class Counter : MonoBehaviour {
 /// </summary>
 public virtual void Update (){
 		audio.volume = PlayerPrefs.GetFloat("MusicVol");
-		// The countdown runs from 4. Each digit and sound starts in a 0.1 second window, for
-		// example 3 appears while timing is above 2.9 and no more than 3.
+		// The countdown runs from 4. Each digit and sound starts once, in the frame in which
+		// timing passes 3, 2, 1 and 0, and the cars start in the frame in which it passes -1.
+		float before = timing;
 		timing -= Time.deltaTime;
-		if(timing <= 3 && timing > 2.9f){
+		if(timing <= 3 && before > 3){
 		audio.PlayOneShot(clip[0]);
 		Digit3Object.SetActive(true);
-		} else if(timing <= 2 && timing > 1.9f){
+		} else if(timing <= 2 && before > 2){
 		audio.PlayOneShot(clip[1]);
 		Digit3Object.SetActive(false);
 		Digit2Object.SetActive(true);
-		} else if(timing <= 1 && timing > .9f){
+		} else if(timing <= 1 && before > 1){
 		audio.PlayOneShot(clip[2]);
 		Digit2Object.SetActive(false);
 		Digit1Object.SetActive(true);
-		} else if(timing <= 0 && timing > -.1f){
+		} else if(timing <= 0 && before > 0){
 		audio.PlayOneShot(clip[3]);
 		Digit1Object.SetActive(false);
 		TexGO.SetActive(true);
-		} else if(timing < -1){
+		} else if(timing < -1 && before >= -1){
 			audio.Play();
 		TexGO.SetActive(false);
 			AI1.enabled = true;

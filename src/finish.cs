@@ -71,8 +71,8 @@ public class finish : MonoBehaviour
     public bool Pos1Flag;
 
     /// <summary>
-    /// DeathAd and Pos1Flag start true so the analytics-side LevelClear write and the prize payout
-    /// each happen once per scene load; BoxTimer keeps the trigger off for 20 seconds; timer is the
+    /// DeathAd and Pos1Flag start true so the GameOver event with the LevelClear write, and the
+    /// prize payout, each happen once per scene load; BoxTimer keeps the trigger off for 20 seconds; timer is the
     /// 2-second delay before results show.
     /// </summary>
     public finish()
@@ -88,8 +88,9 @@ public class finish : MonoBehaviour
         LevelClear = false;
         AudioListener.volume = 1F;
         Time.timeScale = 1F;
-        // Laps counters start at 2 for a one-lap race and at 1 otherwise, and a car stops once its
-        // count exceeds 2, so "Laps" == 1 means one crossing and any other value means two.
+        // Laps counters start at 1 when "Laps" is 1 and at 2 otherwise, and a car stops once its
+        // count exceeds 2, so "Laps" == 1 means two crossings (the HUD shows laps out of 2) and
+        // any other value means one.
         if (PlayerPrefs.GetInt("Laps") == 1)
         {
             AI1Laps = 1;
@@ -196,7 +197,7 @@ public class finish : MonoBehaviour
         // while timer counts down to the results screen.
         if (CarEnd)
         {
-            if ((bool)GoogleAnalyticsV3.instance)
+            if (DeathAd && (bool)GoogleAnalyticsV3.instance)
             {
                 GoogleAnalyticsV3.instance.LogEvent("Turbo Car City Nitro Racing 3D", "GamePlay", "GameOver", 1L);
             }
@@ -217,9 +218,8 @@ public class finish : MonoBehaviour
                 {
                     BestTimer = PosScript.timer;
                     mints = Mathf.Floor(BestTimer / 60F);
-                    // The +1 rounds seconds up, e.g. 75.4 s gives mints 1, secs floor(15.4 + 1) =
-                    // 16, shown as "1:16"; a remainder of 59.x gives secs 60, shown as "1:60".
-                    secs = Mathf.Floor(BestTimer % 60F + 1F);
+                    // Whole seconds, as the race time shows them: 75.4 s is shown as "1:15".
+                    secs = Mathf.Floor(BestTimer % 60F);
                     BestTime = string.Format("{0:0}:{1:00}", mints, secs);
                     PlayerPrefs.SetString("T1BestTime", BestTime);
                     PlayerPrefs.SetFloat("T1BestTimer", BestTimer);
@@ -230,7 +230,7 @@ public class finish : MonoBehaviour
                 {
                     BestTimer = PosScript.timer;
                     mints = Mathf.Floor(BestTimer / 60F);
-                    secs = Mathf.Floor(BestTimer % 60F + 1F);
+                    secs = Mathf.Floor(BestTimer % 60F);
                     BestTime = string.Format("{0:0}:{1:00}", mints, secs);
                     PlayerPrefs.SetString("T2BestTime", BestTime);
                     PlayerPrefs.SetFloat("T2BestTimer", BestTimer);
@@ -241,7 +241,7 @@ public class finish : MonoBehaviour
                 {
                     BestTimer = PosScript.timer;
                     mints = Mathf.Floor(BestTimer / 60F);
-                    secs = Mathf.Floor(BestTimer % 60F + 1F);
+                    secs = Mathf.Floor(BestTimer % 60F);
                     BestTime = string.Format("{0:0}:{1:00}", mints, secs);
                     PlayerPrefs.SetString("T3BestTime", BestTime);
                     PlayerPrefs.SetFloat("T3BestTimer", BestTimer);
@@ -281,11 +281,36 @@ public class finish : MonoBehaviour
     }
 
     /// <summary>
-    /// Stop checks run before the counters are raised, so a car is braked on the crossing after its
-    /// count passes 2, not on the one that pushes it past.
+    /// Counters are raised before the stop checks, so a car is braked on the crossing that pushes
+    /// its count past 2.
     /// </summary>
     public virtual void OnTriggerEnter(Collider box)
     {
+        // Outside scene 3 a player crossing counts only when "LClaer" is at least 1, so a lap must
+        // be armed elsewhere before it can count; scene 3 counts every player crossing. Both paths
+        // reset the arm.
+        if (Application.loadedLevel != 3 && box.gameObject.tag == "Player" && PlayerPrefs.GetInt("LClaer") >= 1)
+        {
+            CarLaps++;
+            PlayerPrefs.SetInt("LClaer", 0);
+        }
+        if (Application.loadedLevel == 3 && box.gameObject.tag == "Player")
+        {
+            CarLaps++;
+            PlayerPrefs.SetInt("LClaer", 0);
+        }
+        if (box.gameObject.tag == "AI1")
+        {
+            AI1Laps++;
+        }
+        if (box.gameObject.tag == "AI2")
+        {
+            AI2Laps++;
+        }
+        if (box.gameObject.tag == "AI3")
+        {
+            AI3Laps++;
+        }
         if (AI1Laps > 2)
         {
             Debug.Log("AI1 Stopped");
@@ -319,31 +344,6 @@ public class finish : MonoBehaviour
         {
             PlayerPrefs.SetInt("StartRace", 0);
             CarEnd = true;
-        }
-        // Outside scene 3 a player crossing counts only when "LClaer" is at least 1, so a lap must
-        // be armed elsewhere before it can count; scene 3 counts every player crossing. Both paths
-        // reset the arm.
-        if (Application.loadedLevel != 3 && box.gameObject.tag == "Player" && PlayerPrefs.GetInt("LClaer") >= 1)
-        {
-            CarLaps++;
-            PlayerPrefs.SetInt("LClaer", 0);
-        }
-        if (Application.loadedLevel == 3 && box.gameObject.tag == "Player")
-        {
-            CarLaps++;
-            PlayerPrefs.SetInt("LClaer", 0);
-        }
-        if (box.gameObject.tag == "AI1")
-        {
-            AI1Laps++;
-        }
-        if (box.gameObject.tag == "AI2")
-        {
-            AI2Laps++;
-        }
-        if (box.gameObject.tag == "AI3")
-        {
-            AI3Laps++;
         }
     }
 

@@ -103,6 +103,9 @@ public class AITests : SceneTest {
 		Assert.Equal(10.607f, car.wheelFL.steerAngle, 3);
 		Assert.Equal(50, car.wheelRL.motorTorque);
 		Assert.Equal(1.25f, car.GetComponent<AudioSource>().pitch);
+		car.wheelRL.rpm = 625;
+		PlayerLoop.Frame();
+		Assert.Equal(3.5f, car.GetComponent<AudioSource>().pitch);
 		laps.AI3Laps = 3;
 		PlayerLoop.Frame();
 		Assert.Equal(new float[] { 25, 100 }, new[] { ai3.wheelFL.steerAngle, ai3.wheelFR.brakeTorque });
@@ -130,8 +133,10 @@ public class AITests : SceneTest {
 		AIPath path = Route(a, b, c, d).gameObject.AddComponent<AIPath>();
 		path.rayColor = Color.red;
 		path.OnDrawGizmos();
+		path.OnDrawGizmos();
 		Assert.Equal(Color.red, Gizmos.color);
-		Assert.Equal(new[] { a, b, b, c, c, d }, Gizmos.lines.SelectMany(line => line));
+		Vector3[] loop = { a, b, b, c, c, d, d, a };
+		Assert.Equal(loop.Concat(loop), Gizmos.lines.SelectMany(line => line));
 	}
 
 	[Fact]
@@ -143,10 +148,10 @@ public class AITests : SceneTest {
 	}
 
 	[Theory]
-	[InlineData(typeof(AI1Position), 0)]
-	[InlineData(typeof(AI2Position), 19)]
-	[InlineData(typeof(AI3Position), 0)]
-	public void PositionFollowsCheckpointsAndRestartsAfterTheLap (Type type, int afterEntryAt18OnLevel4) {
+	[InlineData(typeof(AI1Position))]
+	[InlineData(typeof(AI2Position))]
+	[InlineData(typeof(AI3Position))]
+	public void PositionFollowsCheckpointsAndRestartsAfterTheLap (Type type) {
 		GameObject point0 = Box("Point0", 0, 0, "CheckPoint", true).gameObject;
 		GameObject point1 = Box("Point1", 0, 50, "CheckPoint", true).gameObject;
 		GameObject car = Car("AI1", "AI", 0, -20);
@@ -171,6 +176,6 @@ public class AITests : SceneTest {
 		Application.loadedLevel = 4;
 		pos.CheckpointIndex = 18;
 		pos.OnTriggerEnter(point0.GetComponent<Collider>());
-		Assert.Equal(afterEntryAt18OnLevel4, (int)pos.CheckpointIndex);
+		Assert.Equal(0, (int)pos.CheckpointIndex);
 	}
 }

@@ -33,7 +33,7 @@ public class RaceTests : SceneTest {
 	[Fact]
 	public void RaceEndsAfterTwoLapsWithResultsPrizeAndMenuButtons () {
 		Line();
-		GameObject player = Car("Player", "PlayerCar", 0, -20);
+		GameObject player = Box("Player", 0, -20, "Player").gameObject;
 		PlayerLoop.Frame();
 		Cross(player);
 		Assert.Equal(2, fin.CarLaps);
@@ -46,11 +46,11 @@ public class RaceTests : SceneTest {
 		calc.RaceTime = "1:15";
 		CalcPosition.position = 2;
 		PlayerLoop.Frames(62);
-		Assert.Equal("1:16", PlayerPrefs.GetString("T1BestTime"));
+		Assert.Equal("1:15", PlayerPrefs.GetString("T1BestTime"));
 		Assert.Equal(0, Time.timeScale);
 		PlayerLoop.Frames(2);
 		Assert.Equal(500, PlayerPrefs.GetInt("AvailCash"));
-		Assert.Equal(new object[] { fin.GameOver, "2ND", "1:15", "1:16", "$500", "RACE       COMPLETED" }, GUI.drawn);
+		Assert.Equal(new object[] { fin.GameOver, "2ND", "1:15", "1:15", "$500", "RACE       COMPLETED" }, GUI.drawn);
 		Assert.False(cars[0].enabled);
 		GUI.click = new Vector2(Screen.width * 0.74f, Screen.height * 0.68f);
 		PlayerLoop.Frame();
@@ -60,6 +60,7 @@ public class RaceTests : SceneTest {
 		PlayerLoop.Frame();
 		Assert.Equal(3, Application.levelLoading);
 		Assert.Contains(GoogleAnalyticsV3.instance.events, e => e.EndsWith(" / GamePlay / MainMenu / 1"));
+		Assert.Single(GoogleAnalyticsV3.instance.events, e => e.EndsWith(" / GamePlay / GameOver / 1"));
 	}
 
 	[Fact]
@@ -95,7 +96,7 @@ public class RaceTests : SceneTest {
 		Assert.False(PlayerPrefs.HasKey("T2BestTime"));
 		calc.timer = 79.5f;
 		PlayerLoop.Frame();
-		Assert.Equal("1:20", PlayerPrefs.GetString("T2BestTime"));
+		Assert.Equal("1:19", PlayerPrefs.GetString("T2BestTime"));
 		Assert.Equal(79.5f, PlayerPrefs.GetFloat("T2BestTimer"));
 		Assert.False(PlayerPrefs.HasKey("T1BestTimer"));
 	}
@@ -138,6 +139,9 @@ public class RaceTests : SceneTest {
 		calc.AI3Pos.AIDistance = 20;
 		PlayerLoop.Frame();
 		Assert.Equal(new object[] { "1/4", "2/2" }, GUI.drawn);
+		line.AI1Laps = 3;
+		PlayerLoop.Frame();
+		Assert.Equal("2/4", GUI.drawn[0]);
 		line.CarEnd = true;
 		PlayerLoop.Frame();
 		Assert.Empty(GUI.drawn);
@@ -225,16 +229,22 @@ public class RaceTests : SceneTest {
 		counter.Pouche = Off(Make("Pouche").AddComponent<CarControl>());
 		counter.Oldcar = Off(Make("Oldcar").AddComponent<CarControl>());
 		counter.Audi = Off(Make("Audi").AddComponent<CarControl>());
-		List<string> seen = new List<string>();
+		List<string> seen = new List<string>(), played = new List<string>();
 		for (int i = 0; i < 200 && !counter.AI1.enabled; i++) {
 			PlayerLoop.Frame();
-			string now = shown.FirstOrDefault(digit => digit.activeSelf) + "/" + audio.lastOneShot;
+			if (audio.lastOneShot != null) played.Add(audio.lastOneShot.name);
+			audio.lastOneShot = null;
+			string now = shown.FirstOrDefault(digit => digit.activeSelf) + "";
 			if (seen.LastOrDefault() != now) seen.Add(now);
 		}
-		Assert.Equal(new[] { "/", "3/3", "2/2", "1/1", "GO/GO", "/GO" }, seen);
+		Assert.Equal(new[] { "", "3", "2", "1", "GO", "" }, seen);
+		Assert.Equal(new[] { "3", "2", "1", "GO" }, played);
 		Behaviour[] started = { counter.AI1, counter.AI2, counter.AI3, counter.Car, counter.Pouche, counter.Oldcar, counter.Audi };
 		Assert.All(started, b => Assert.True(b.enabled));
 		Assert.True(audio.isPlaying);
 		Assert.Equal(0.5f, audio.volume);
+		counter.AI1.enabled = false;
+		PlayerLoop.Frame();
+		Assert.False(counter.AI1.enabled);
 	}
 }
