@@ -46,7 +46,7 @@ public virtual void Update (){
 		audio.PlayOneShot(clip[3]);
 		Digit1Object.SetActive(false);
 		TexGO.SetActive(true);
-		} else if(timing < -1 && before >= -1){
+		} else if(timing < -1 && timing > -2){
 			audio.Play();
 		TexGO.SetActive(false);
 			AI1.enabled = true;

@@ -72,8 +72,8 @@ public class finish : MonoBehaviour
 
     /// <summary>
     /// DeathAd and Pos1Flag start true so the GameOver event with the LevelClear write, and the
-    /// prize payout, each happen once per scene load; BoxTimer keeps the trigger off for 20 seconds; timer is the
-    /// 2-second delay before results show.
+    /// prize payout, each happen once per scene load; BoxTimer keeps the trigger off for 20
+    /// seconds; timer is the 2-second delay before results show.
     /// </summary>
     public finish()
     {
@@ -197,12 +197,12 @@ public class finish : MonoBehaviour
         // while timer counts down to the results screen.
         if (CarEnd)
         {
-            if (DeathAd && (bool)GoogleAnalyticsV3.instance)
-            {
-                GoogleAnalyticsV3.instance.LogEvent("Turbo Car City Nitro Racing 3D", "GamePlay", "GameOver", 1L);
-            }
             if (DeathAd)
             {
+                if ((bool)GoogleAnalyticsV3.instance)
+                {
+                    GoogleAnalyticsV3.instance.LogEvent("Turbo Car City Nitro Racing 3D", "GamePlay", "GameOver", 1L);
+                }
                 PlayerPrefs.SetInt("LevelClear", 1);
                 DeathAd = false;
             }
