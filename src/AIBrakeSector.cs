@@ -23,22 +23,22 @@ public class AIBrakeSector : MonoBehaviour
         // car's root must carry that component.
         if (other.tag == "AI")
         {
-            var _speed = (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).currentSpeed;
+            var _speed = other.transform.root.GetComponent<AICarScript>().currentSpeed;
             // At or above minCarSpeed the rear wheels brake; below it brakes release, so speed
             // settles near the threshold.
             if (!(_speed < minCarSpeed))
             {
-                (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).inSector = true;
-                (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).wheelRR.brakeTorque = maxBreakTorque;
-                (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).wheelRL.brakeTorque = maxBreakTorque;
+                other.transform.root.GetComponent<AICarScript>().inSector = true;
+                other.transform.root.GetComponent<AICarScript>().wheelRR.brakeTorque = maxBreakTorque;
+                other.transform.root.GetComponent<AICarScript>().wheelRL.brakeTorque = maxBreakTorque;
             }
             else
             {
-                (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).inSector = false;
-                (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).wheelRR.brakeTorque = 0F;
-                (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).wheelRL.brakeTorque = 0F;
+                other.transform.root.GetComponent<AICarScript>().inSector = false;
+                other.transform.root.GetComponent<AICarScript>().wheelRR.brakeTorque = 0F;
+                other.transform.root.GetComponent<AICarScript>().wheelRL.brakeTorque = 0F;
             }
-            (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).isBreaking = true;
+            other.transform.root.GetComponent<AICarScript>().isBreaking = true;
         }
     }
 
@@ -49,10 +49,10 @@ public class AIBrakeSector : MonoBehaviour
     {
         if (other.tag == "AI")
         {
-            (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).inSector = false;
-            (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).wheelRR.brakeTorque = 0F;
-            (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).wheelRL.brakeTorque = 0F;
-            (((AICarScript)other.transform.root.GetComponent(typeof(AICarScript))) as AICarScript).isBreaking = false;
+            other.transform.root.GetComponent<AICarScript>().inSector = false;
+            other.transform.root.GetComponent<AICarScript>().wheelRR.brakeTorque = 0F;
+            other.transform.root.GetComponent<AICarScript>().wheelRL.brakeTorque = 0F;
+            other.transform.root.GetComponent<AICarScript>().isBreaking = false;
         }
     }
     public virtual void Main()

@@ -109,14 +109,14 @@ public class AICarScript : MonoBehaviour
         Array array = (Array)pathGroup.GetComponentsInChildren(typeof(Transform));
         path = new Array();
         Transform transform;
-        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)array);
+        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
         while (enumerator.MoveNext())
         {
             object current = enumerator.Current;
             if (!(current is Transform)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
             transform = (Transform)current;
-            path.Add((object)transform);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)transform);
+            path.Add(transform);
+            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, transform);
         }
     }
 
@@ -135,11 +135,11 @@ public class AICarScript : MonoBehaviour
             {
                 break;
             }
-            if ((int)i == 0) gearMinValue = 0; else gearMinValue = gearRatio[i - 1];
+            if (i == 0) gearMinValue = 0; else gearMinValue = gearRatio[i - 1];
             gearMaxValue = gearRatio[i];
         }
-        float len = (float)(currentSpeed - gearMinValue) / (float)(gearMaxValue - gearMinValue) + 1;
-        GetComponent<AudioSource>().pitch = (float)len;
+        float len = (currentSpeed - gearMinValue) / (gearMaxValue - gearMinValue) + 1;
+        GetComponent<AudioSource>().pitch = len;
     }
 
     public virtual void Update()
@@ -204,8 +204,8 @@ public class AICarScript : MonoBehaviour
     {
         // Speed is derived from rear-left wheel rpm and rounded to a whole number. Radius 0.4 and
         // rpm 500 give 6*0.4*500*60/1000 = 72.
-        currentSpeed = (float)(6 * wheelRL.radius * wheelRL.rpm * 60) / 1000;
-        currentSpeed = Mathf.Round((float)currentSpeed);
+        currentSpeed = 6 * wheelRL.radius * wheelRL.rpm * 60 / 1000;
+        currentSpeed = Mathf.Round(currentSpeed);
         // While inSector is true neither branch runs, so the torques last set stay in force.
         if (!(currentSpeed > topSpeed) && !inSector)
         {
@@ -221,13 +221,13 @@ public class AICarScript : MonoBehaviour
                 wheelRL.motorTorque = -maxTorque;
                 wheelRR.motorTorque = -maxTorque;
             }
-            wheelRL.brakeTorque = (float)0;
-            wheelRR.brakeTorque = (float)0;
+            wheelRL.brakeTorque = 0;
+            wheelRR.brakeTorque = 0;
         }
         else if (!inSector)
         {
-            wheelRL.motorTorque = (float)0;
-            wheelRR.motorTorque = (float)0;
+            wheelRL.motorTorque = 0;
+            wheelRR.motorTorque = 0;
             wheelRL.brakeTorque = decellarationSpeed;
             wheelRR.brakeTorque = decellarationSpeed;
         }
@@ -249,8 +249,8 @@ public class AICarScript : MonoBehaviour
     public virtual void Sensors()
     {
 
-        flag = (int)0;
-        float sensitivity = (float)0;
+        flag = 0;
+        float sensitivity = 0;
         Vector3 position;
         RaycastHit hit;
         Vector3 leftRayAngle = Quaternion.AngleAxis(
@@ -270,8 +270,8 @@ public class AICarScript : MonoBehaviour
         }
         else
         {
-            wheelRL.brakeTorque = (float)0;
-            wheelRR.brakeTorque = (float)0;
+            wheelRL.brakeTorque = 0;
+            wheelRR.brakeTorque = 0;
         }
         // The origin is now the front-right corner.
         position += transform.right * frontSensorSideDist;
@@ -309,11 +309,11 @@ public class AICarScript : MonoBehaviour
                 Debug.DrawLine(position, hit.point, Color.white);
             }
         }
-        if (Physics.Raycast(transform.position, (transform.right), out hit, SideSensorLenght))
+        if (Physics.Raycast(transform.position, transform.right, out hit, SideSensorLenght))
         {
             Debug.DrawLine(transform.position, hit.point, Color.white);
         }
-        if (Physics.Raycast(transform.position, (-transform.right), out hit, SideSensorLenght))
+        if (Physics.Raycast(transform.position, -transform.right, out hit, SideSensorLenght))
         {
             Debug.DrawLine(transform.position, hit.point, Color.white);
         }
@@ -336,15 +336,15 @@ public class AICarScript : MonoBehaviour
                 Debug.DrawLine(position, hit.point, Color.white);
             }
         }
-        if (flag != 0) AvoidSteer((float)sensitivity);
+        if (flag != 0) AvoidSteer(sensitivity);
     }
 
     public virtual void AvoidSteer(float sensitivity)
     {
         // Sensitivity in -1..1 maps to up to ±50 degrees, well past maxSteer. A value of ±0.5
         // gives 25 degrees.
-        wheelFL.steerAngle = 50 * (float)sensitivity;
-        wheelFR.steerAngle = 50 * (float)sensitivity;
+        wheelFL.steerAngle = 50 * sensitivity;
+        wheelFR.steerAngle = 50 * sensitivity;
     }
 
     /// <summary>
@@ -354,7 +354,7 @@ public class AICarScript : MonoBehaviour
     /// </summary>
     public virtual void reSpawn()
     {
-        Transform firstPath = path[(int)0] as Transform;
+        Transform firstPath = path[0] as Transform;
         Transform pathPosition;
         if (!(GetComponent<Rigidbody>().velocity.magnitude >= 2))
         {

@@ -19,19 +19,19 @@ public class AIPath : MonoBehaviour
     {
         Gizmos.color = rayColor;
         path = new Array();
-        Array array = (Array)((Component)transform).GetComponentsInChildren(typeof(Transform));
+        Array array = (Array)transform.GetComponentsInChildren(typeof(Transform));
         Transform child;
-        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)array);
+        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
         while (enumerator.MoveNext())
         {
             object current = enumerator.Current;
             if (!(current is Transform)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
             child = (Transform)current;
-            path.Add((object)child);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)child);
+            path.Add(child);
+            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
         }
         Transform transform2;
-        System.Collections.IEnumerator enumerator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)array);
+        System.Collections.IEnumerator enumerator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
         while (enumerator2.MoveNext())
         {
             object current2 = enumerator2.Current;
@@ -40,8 +40,8 @@ public class AIPath : MonoBehaviour
             // The second pass adds this object's own Transform once more, after all children.
             if (transform2 == transform)
             {
-                path.Add((object)transform2);
-                UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, (object)transform2);
+                path.Add(transform2);
+                UnityScript.Lang.UnityRuntimeServices.Update(enumerator2, transform2);
             }
         }
         // Draws from i-1 to i, so the last segment closes the route back at this object.

@@ -66,14 +66,14 @@ public class AIRaceSteering : MonoBehaviour
         Array array = (Array)pathGroup.GetComponentsInChildren(typeof(Transform));
         path = new Array();
         Transform transform;
-        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object)array);
+        System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
         while (enumerator.MoveNext())
         {
             object current = enumerator.Current;
             if (!(current is Transform)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
             transform = (Transform)current;
-            path.Add((object)transform);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)transform);
+            path.Add(transform);
+            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, transform);
         }
     }
 
@@ -94,10 +94,10 @@ public class AIRaceSteering : MonoBehaviour
         }
         float minValue = 0;
         float maxValue = 0;
-        if ((int)i == 0) minValue = 0; else minValue = gearRatio[i - 1];
+        if (i == 0) minValue = 0; else minValue = gearRatio[i - 1];
         maxValue = gearRatio[i];
-        var pitch = (float)(currentSpeed - minValue) / (float)(maxValue - minValue) + 1;
-        GetComponent<AudioSource>().pitch = (float)pitch;
+        var pitch = (currentSpeed - minValue) / (maxValue - minValue) + 1;
+        GetComponent<AudioSource>().pitch = pitch;
     }
 
     public virtual void Update()
@@ -111,24 +111,24 @@ public class AIRaceSteering : MonoBehaviour
         // on script execution order.
         if (laps.AI3Laps > 2)
         {
-            ((AICarScript)(GameObject.Find("AI3").GetComponent(typeof(AICarScript)))).wheelFL.steerAngle = (float)25;
-            ((AICarScript)(GameObject.Find("AI3").GetComponent(typeof(AICarScript)))).wheelFR.steerAngle = (float)25;
-            ((AICarScript)(GameObject.Find("AI3").GetComponent(typeof(AICarScript)))).wheelFL.brakeTorque = (float)100;
-            ((AICarScript)(GameObject.Find("AI3").GetComponent(typeof(AICarScript)))).wheelFR.brakeTorque = (float)100;
+            GameObject.Find("AI3").GetComponent<AICarScript>().wheelFL.steerAngle = 25;
+            GameObject.Find("AI3").GetComponent<AICarScript>().wheelFR.steerAngle = 25;
+            GameObject.Find("AI3").GetComponent<AICarScript>().wheelFL.brakeTorque = 100;
+            GameObject.Find("AI3").GetComponent<AICarScript>().wheelFR.brakeTorque = 100;
         }
         if (laps.AI1Laps > 1)
         {
-            ((AICarScript)(GameObject.Find("AI1").GetComponent(typeof(AICarScript)))).wheelFL.steerAngle = (float)45;
-            ((AICarScript)(GameObject.Find("AI1").GetComponent(typeof(AICarScript)))).wheelFR.steerAngle = (float)45;
-            ((AICarScript)(GameObject.Find("AI1").GetComponent(typeof(AICarScript)))).wheelFL.brakeTorque = (float)100;
-            ((AICarScript)(GameObject.Find("AI1").GetComponent(typeof(AICarScript)))).wheelFR.brakeTorque = (float)100;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelFL.steerAngle = 45;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelFR.steerAngle = 45;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelFL.brakeTorque = 100;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelFR.brakeTorque = 100;
         }
         if (laps.AI2Laps > 2)
         {
-            ((AICarScript)(GameObject.Find("AI2").GetComponent(typeof(AICarScript)))).wheelFL.steerAngle = (float)-35;
-            ((AICarScript)(GameObject.Find("AI2").GetComponent(typeof(AICarScript)))).wheelFR.steerAngle = (float)-35;
-            ((AICarScript)(GameObject.Find("AI2").GetComponent(typeof(AICarScript)))).wheelFL.brakeTorque = (float)100;
-            ((AICarScript)(GameObject.Find("AI2").GetComponent(typeof(AICarScript)))).wheelFR.brakeTorque = (float)100;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelFL.steerAngle = -35;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelFR.steerAngle = -35;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelFL.brakeTorque = 100;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelFR.brakeTorque = 100;
         }
     }
 
@@ -140,9 +140,9 @@ public class AIRaceSteering : MonoBehaviour
     {
         Transform aiPath = path[currentPathObj] as Transform;
         Vector3 relativeVector = transform.InverseTransformPoint(new Vector3(aiPath.position.x, aiPath.position.y, aiPath.position.z));
-        float newSteer = (float)(maxSteer * (relativeVector.x / relativeVector.magnitude));
-        wheelFL.steerAngle = (float)newSteer;
-        wheelFR.steerAngle = (float)newSteer;
+        float newSteer = maxSteer * (relativeVector.x / relativeVector.magnitude);
+        wheelFL.steerAngle = newSteer;
+        wheelFR.steerAngle = newSteer;
         if (!(relativeVector.magnitude > distFromPath))
         {
             currentPathObj++;
@@ -155,20 +155,20 @@ public class AIRaceSteering : MonoBehaviour
 
     public virtual void Move()
     {
-        currentSpeed = (float)(6 * wheelRL.radius * wheelRL.rpm * 60) / 1000;
-        currentSpeed = Mathf.Round((float)currentSpeed);
+        currentSpeed = 6 * wheelRL.radius * wheelRL.rpm * 60 / 1000;
+        currentSpeed = Mathf.Round(currentSpeed);
         // This variant has no reverse branch, so drive torque is always forward.
         if (!(currentSpeed > topSpeed) && !inSector)
         {
             wheelRL.motorTorque = maxTorque;
             wheelRR.motorTorque = maxTorque;
-            wheelRL.brakeTorque = (float)0;
-            wheelRR.brakeTorque = (float)0;
+            wheelRL.brakeTorque = 0;
+            wheelRR.brakeTorque = 0;
         }
         else if (!inSector)
         {
-            wheelRL.motorTorque = (float)0;
-            wheelRR.motorTorque = (float)0;
+            wheelRL.motorTorque = 0;
+            wheelRR.motorTorque = 0;
             wheelRL.brakeTorque = decellarationSpeed;
             wheelRR.brakeTorque = decellarationSpeed;
         }

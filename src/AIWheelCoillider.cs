@@ -19,7 +19,7 @@ public class AIWheelCoillider : MonoBehaviour
     {
         RaycastHit hit;
         Vector3 result;
-        if (Physics.Raycast(myWheelCollider.transform.position, -myWheelCollider.transform.up, out hit, (float)(myWheelCollider.radius + myWheelCollider.suspensionDistance)))
+        if (Physics.Raycast(myWheelCollider.transform.position, -myWheelCollider.transform.up, out hit, myWheelCollider.radius + myWheelCollider.suspensionDistance))
             result = hit.point + myWheelCollider.transform.up * myWheelCollider.radius;
         else
             result = myWheelCollider.transform.position - myWheelCollider.transform.up * myWheelCollider.suspensionDistance;

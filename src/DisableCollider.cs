@@ -38,7 +38,7 @@ public class DisableCollider : MonoBehaviour
         isreached3 = false;
         // playerRank is static and survives scene loads, so it is cleared here at the start of
         // every race.
-        playerRank = spareRankA = spareRankB = spareRankC = (int)0;
+        playerRank = spareRankA = spareRankB = spareRankC = 0;
         var i = 0;
         for (; i < AI1.Length; i++)
             AI1[i].SetActive(true);
@@ -101,7 +101,7 @@ public class DisableCollider : MonoBehaviour
         // Rank is 1 plus the number of AI flags already set; with AI1 and AI3 across, the player
         // is 3. The player check runs before this collider's own AI flag is set. A repeat player
         // entry recomputes the rank.
-        if (((Component)box).gameObject.tag == "PlayerCar")
+        if (box.gameObject.tag == "PlayerCar")
         {
             playerreached = true;
             if (!isreached1 && !isreached2 && !isreached3) playerRank = 1;
@@ -113,9 +113,9 @@ public class DisableCollider : MonoBehaviour
             if (isreached2 && !isreached1 && !isreached3) playerRank = 2;
             if (isreached3 && !isreached1 && !isreached2) playerRank = 2;
         }
-        if (((Component)box).gameObject.tag == "AI1") isreached1 = true;
-        if (((Component)box).gameObject.tag == "AI2") isreached2 = true;
-        if (((Component)box).gameObject.tag == "AI3") isreached3 = true;
+        if (box.gameObject.tag == "AI1") isreached1 = true;
+        if (box.gameObject.tag == "AI2") isreached2 = true;
+        if (box.gameObject.tag == "AI3") isreached3 = true;
     }
 
     public virtual void Main()

@@ -199,7 +199,7 @@ public class finish : MonoBehaviour
         {
             if (DeathAd)
             {
-                if ((bool)GoogleAnalyticsV3.instance)
+                if (GoogleAnalyticsV3.instance)
                 {
                     GoogleAnalyticsV3.instance.LogEvent("Turbo Car City Nitro Racing 3D", "GamePlay", "GameOver", 1L);
                 }
@@ -314,30 +314,30 @@ public class finish : MonoBehaviour
         if (AI1Laps > 2)
         {
             Debug.Log("AI1 Stopped");
-            (((AICarScript)GameObject.Find("AI1").GetComponent(typeof(AICarScript))) as AICarScript).wheelFL.steerAngle = 45F;
-            (((AICarScript)GameObject.Find("AI1").GetComponent(typeof(AICarScript))) as AICarScript).wheelFR.steerAngle = 45F;
-            (((AICarScript)GameObject.Find("AI1").GetComponent(typeof(AICarScript))) as AICarScript).wheelFL.brakeTorque = 50F;
-            (((AICarScript)GameObject.Find("AI1").GetComponent(typeof(AICarScript))) as AICarScript).wheelFR.brakeTorque = 50F;
-            (((AICarScript)GameObject.Find("AI1").GetComponent(typeof(AICarScript))) as AICarScript).wheelRL.brakeTorque = 50F;
-            (((AICarScript)GameObject.Find("AI1").GetComponent(typeof(AICarScript))) as AICarScript).wheelRR.brakeTorque = 50F;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelFL.steerAngle = 45F;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelFR.steerAngle = 45F;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelFL.brakeTorque = 50F;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelFR.brakeTorque = 50F;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelRL.brakeTorque = 50F;
+            GameObject.Find("AI1").GetComponent<AICarScript>().wheelRR.brakeTorque = 50F;
             AI1.enabled = false;
         }
         if (AI2Laps > 2)
         {
-            (((AICarScript)GameObject.Find("AI2").GetComponent(typeof(AICarScript))) as AICarScript).wheelFL.steerAngle = -45F;
-            (((AICarScript)GameObject.Find("AI2").GetComponent(typeof(AICarScript))) as AICarScript).wheelFR.steerAngle = -45F;
-            (((AICarScript)GameObject.Find("AI2").GetComponent(typeof(AICarScript))) as AICarScript).wheelFL.brakeTorque = 50F;
-            (((AICarScript)GameObject.Find("AI2").GetComponent(typeof(AICarScript))) as AICarScript).wheelFR.brakeTorque = 50F;
-            (((AICarScript)GameObject.Find("AI2").GetComponent(typeof(AICarScript))) as AICarScript).wheelRL.brakeTorque = 50F;
-            (((AICarScript)GameObject.Find("AI2").GetComponent(typeof(AICarScript))) as AICarScript).wheelRR.brakeTorque = 50F;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelFL.steerAngle = -45F;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelFR.steerAngle = -45F;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelFL.brakeTorque = 50F;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelFR.brakeTorque = 50F;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelRL.brakeTorque = 50F;
+            GameObject.Find("AI2").GetComponent<AICarScript>().wheelRR.brakeTorque = 50F;
             AI2.enabled = false;
         }
         if (AI3Laps > 2)
         {
-            (((AICarScript)GameObject.Find("AI3").GetComponent(typeof(AICarScript))) as AICarScript).wheelFL.brakeTorque = 100F;
-            (((AICarScript)GameObject.Find("AI3").GetComponent(typeof(AICarScript))) as AICarScript).wheelFR.brakeTorque = 100F;
-            (((AICarScript)GameObject.Find("AI3").GetComponent(typeof(AICarScript))) as AICarScript).wheelRL.brakeTorque = 100F;
-            (((AICarScript)GameObject.Find("AI3").GetComponent(typeof(AICarScript))) as AICarScript).wheelRR.brakeTorque = 100F;
+            GameObject.Find("AI3").GetComponent<AICarScript>().wheelFL.brakeTorque = 100F;
+            GameObject.Find("AI3").GetComponent<AICarScript>().wheelFR.brakeTorque = 100F;
+            GameObject.Find("AI3").GetComponent<AICarScript>().wheelRL.brakeTorque = 100F;
+            GameObject.Find("AI3").GetComponent<AICarScript>().wheelRR.brakeTorque = 100F;
             AI3.enabled = false;
         }
         if (CarLaps > 2)
@@ -382,7 +382,7 @@ public class finish : MonoBehaviour
                 Position = 4 + "TH";
             }
             PlayerPrefs.SetInt("Renew", 1);
-            (((CarControl)CarCtrl[PlayerPrefs.GetInt("Vehicle")]) as CarControl).enabled = false;
+            CarCtrl[PlayerPrefs.GetInt("Vehicle")].enabled = false;
             Time.timeScale = 0F;
             GUI.DrawTexture(new Rect(0F, 0F, Screen.width, Screen.height), GameOver);
             GUI.Label(new Rect(Screen.width * 0.36F, Screen.height * 0.44F, Screen.width * 0.4F, Screen.height * 0.3F), Position, Posfont);
@@ -431,7 +431,7 @@ public class finish : MonoBehaviour
                 AudioListener.volume = 1F;
                 PlayerPrefs.SetInt("StartRace", 0);
                 Application.LoadLevel(Application.loadedLevel);
-                if ((bool)GoogleAnalyticsV3.instance)
+                if (GoogleAnalyticsV3.instance)
                 {
                     GoogleAnalyticsV3.instance.LogEvent("Turbo Car City Nitro Racing 3D", "GamePlay", "Restart", 1L);
                 }
@@ -444,7 +444,7 @@ public class finish : MonoBehaviour
                 PlayerPrefs.SetInt("StartRace", 0);
                 // Scene index 1 is treated as the main menu.
                 Application.LoadLevel(1);
-                if ((bool)GoogleAnalyticsV3.instance)
+                if (GoogleAnalyticsV3.instance)
                 {
                     GoogleAnalyticsV3.instance.LogEvent("Turbo Car City Nitro Racing 3D", "GamePlay", "MainMenu", 1L);
                 }
