@@ -129,7 +129,7 @@ public class AICarScript : MonoBehaviour
     public virtual void EngineSound()
     {
         var i = 0;
-        for (; i < (int)(UnityScript.Lang.Extensions.get_length((System.Array)gearRatio)); i++)
+        for (; i < gearRatio.Length; i++)
         {
             if (!(gearRatio[i] <= currentSpeed))
             {

@@ -85,7 +85,7 @@ public class AIRaceSteering : MonoBehaviour
     public virtual void EngineSound()
     {
         var i = 0;
-        for (; i < (int)(UnityScript.Lang.Extensions.get_length((System.Array)gearRatio)) - 1; i++)
+        for (; i < gearRatio.Length - 1; i++)
         {
             if (!(gearRatio[i] <= currentSpeed))
             {

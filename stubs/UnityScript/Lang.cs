@@ -27,10 +27,6 @@ namespace UnityScript.Lang {
 		// references and hand back the item they got, so there is nothing to write.
 		public static void Update (IEnumerator enumerator, object newValue) { }
 	}
-
-	public static class Extensions {
-		public static int get_length (System.Array array) { return array.Length; }
-	}
 }
 
 namespace Boo.Lang.Runtime {
