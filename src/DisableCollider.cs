@@ -71,27 +71,27 @@ public class DisableCollider : MonoBehaviour
             for (; k < AI3.Length; k++)
                 AI3[k].SetActive(false);
         }
-        // This runs every frame once the player has reached the trigger. op_Addition joins the
-        // number and suffix, so rank 1 becomes "1ST". A rank outside 1–4 leaves finish.Position
+        // This runs every frame once the player has reached the trigger. The number and suffix
+        // are joined as text, so rank 1 becomes "1ST". A rank outside 1–4 leaves finish.Position
         // unchanged.
         if (playerreached && playerRank == 1)
         {
-            finish.Position = Boo.Lang.Runtime.RuntimeServices.op_Addition(1, "ST");
+            finish.Position = 1 + "ST";
             PlayerPrefs.SetInt("StartRace", 0);
         }
         if (playerreached && playerRank == 2)
         {
-            finish.Position = Boo.Lang.Runtime.RuntimeServices.op_Addition(2, "ND");
+            finish.Position = 2 + "ND";
             PlayerPrefs.SetInt("StartRace", 0);
         }
         if (playerreached && playerRank == 3)
         {
-            finish.Position = Boo.Lang.Runtime.RuntimeServices.op_Addition(3, "RD");
+            finish.Position = 3 + "RD";
             PlayerPrefs.SetInt("StartRace", 0);
         }
         if (playerreached && playerRank == 4)
         {
-            finish.Position = Boo.Lang.Runtime.RuntimeServices.op_Addition(4, "TH");
+            finish.Position = 4 + "TH";
             PlayerPrefs.SetInt("StartRace", 0);
         }
     }

@@ -24,7 +24,7 @@ public class LapTimer : MonoBehaviour
     public virtual void OnGUI()
     {
         GUI.skin = guiSkin;
-        GUI.Label(new Rect(100, 110, 300, 50), Boo.Lang.Runtime.RuntimeServices.op_Addition("Time : ", (object)timer));
+        GUI.Label(new Rect(100, 110, 300, 50), "Time : " + timer);
     }
 
     public virtual void Main()

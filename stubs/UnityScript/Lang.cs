@@ -34,8 +34,5 @@ namespace Boo.Lang.Runtime {
 		public static object Coerce (object value, Type toType) {
 			return value == null || toType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, toType);
 		}
-
-		// Boo's + where either side is a string: the two joined as text.
-		public static string op_Addition (object lhs, object rhs) { return string.Concat(lhs, rhs); }
 	}
 }
