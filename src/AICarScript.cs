@@ -128,8 +128,7 @@ public class AICarScript : MonoBehaviour
     /// </summary>
     public virtual void EngineSound()
     {
-        var i = 0;
-        for (; i < gearRatio.Length; i++)
+        for (int i = 0; i < gearRatio.Length; i++)
         {
             if (!(gearRatio[i] <= currentSpeed))
             {
@@ -182,7 +181,7 @@ public class AICarScript : MonoBehaviour
     public virtual void GetSteer()
     {
         Transform aiPath = path[currentPathObj] as Transform;
-        Vector3 relativeVector = transform.InverseTransformPoint(new Vector3(aiPath.position.x, aiPath.position.y, aiPath.position.z));
+        Vector3 relativeVector = transform.InverseTransformPoint(aiPath.position);
         // Steer is maxSteer times the sine of the bearing. A waypoint 10 right and 10 ahead gives
         // 0.707, so 15 becomes about 10.6 degrees.
         var newSteer = maxSteer * (relativeVector.x / relativeVector.magnitude);
@@ -358,16 +357,14 @@ public class AICarScript : MonoBehaviour
         Transform pathPosition;
         if (!(GetComponent<Rigidbody>().velocity.magnitude >= 2))
         {
-            var i = 0;
             var rot = gameObject.transform.localEulerAngles;
-            rot.z = i;
+            rot.z = 0;
             gameObject.transform.localEulerAngles = rot;
             reSpawnCounter += Time.deltaTime;
             if (!(reSpawnCounter < reSpawnWait))
             {
                 if (currentPathObj == 0)
                 {
-                    pathPosition = path[currentPathObj] as Transform;
                     transform.position = firstPath.position;
                 }
                 else

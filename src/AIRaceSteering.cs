@@ -139,7 +139,7 @@ public class AIRaceSteering : MonoBehaviour
     public virtual void GetSteer()
     {
         Transform aiPath = path[currentPathObj] as Transform;
-        Vector3 relativeVector = transform.InverseTransformPoint(new Vector3(aiPath.position.x, aiPath.position.y, aiPath.position.z));
+        Vector3 relativeVector = transform.InverseTransformPoint(aiPath.position);
         float newSteer = maxSteer * (relativeVector.x / relativeVector.magnitude);
         wheelFL.steerAngle = newSteer;
         wheelFR.steerAngle = newSteer;

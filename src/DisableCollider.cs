@@ -39,14 +39,11 @@ public class DisableCollider : MonoBehaviour
         // playerRank is static and survives scene loads, so it is cleared here at the start of
         // every race.
         playerRank = spareRankA = spareRankB = spareRankC = 0;
-        var i = 0;
-        for (; i < AI1.Length; i++)
+        for (int i = 0; i < AI1.Length; i++)
             AI1[i].SetActive(true);
-        var j = 0;
-        for (; j < AI2.Length; j++)
+        for (int j = 0; j < AI2.Length; j++)
             AI2[j].SetActive(true);
-        var k = 0;
-        for (; k < AI3.Length; k++)
+        for (int k = 0; k < AI3.Length; k++)
             AI3[k].SetActive(true);
     }
 
@@ -55,20 +52,17 @@ public class DisableCollider : MonoBehaviour
         // Hiding needs both a touch on this trigger and a lap count of exactly 2.
         if (laps.AI1Laps == 2 && isreached1)
         {
-            var i = 0;
-            for (; i < AI1.Length; i++)
+            for (int i = 0; i < AI1.Length; i++)
                 AI1[i].SetActive(false);
         }
         if (laps.AI2Laps == 2 && isreached2)
         {
-            var j = 0;
-            for (; j < AI2.Length; j++)
+            for (int j = 0; j < AI2.Length; j++)
                 AI2[j].SetActive(false);
         }
         if (laps.AI3Laps == 2 && isreached3)
         {
-            var k = 0;
-            for (; k < AI3.Length; k++)
+            for (int k = 0; k < AI3.Length; k++)
                 AI3[k].SetActive(false);
         }
         // This runs every frame once the player has reached the trigger. The number and suffix

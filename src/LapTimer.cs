@@ -18,7 +18,7 @@ public class LapTimer : MonoBehaviour
     {
         // Uses scaled time, so Time.timeScale set to 0 freezes the timer. It is shown as raw
         // seconds.
-        timer += Time.deltaTime * 1;
+        timer += Time.deltaTime;
     }
 
     public virtual void OnGUI()
