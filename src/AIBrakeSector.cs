@@ -23,10 +23,10 @@ public class AIBrakeSector : MonoBehaviour
         // car's root must carry that component.
         if (other.tag == "AI")
         {
-            var _speed = other.transform.root.GetComponent<AICarScript>().currentSpeed;
+            var speed = other.transform.root.GetComponent<AICarScript>().currentSpeed;
             // At or above minCarSpeed the rear wheels brake; below it brakes release, so speed
             // settles near the threshold.
-            if (!(_speed < minCarSpeed))
+            if (!(speed < minCarSpeed))
             {
                 other.transform.root.GetComponent<AICarScript>().inSector = true;
                 other.transform.root.GetComponent<AICarScript>().wheelRR.brakeTorque = maxBreakTorque;

@@ -108,15 +108,15 @@ public class AICarScript : MonoBehaviour
     {
         Array array = (Array)pathGroup.GetComponentsInChildren(typeof(Transform));
         path = new Array();
-        Transform transform;
+        Transform child;
         System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
         while (enumerator.MoveNext())
         {
             object current = enumerator.Current;
             if (!(current is Transform)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
-            transform = (Transform)current;
-            path.Add(transform);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, transform);
+            child = (Transform)current;
+            path.Add(child);
+            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
         }
     }
 
@@ -137,8 +137,8 @@ public class AICarScript : MonoBehaviour
             if (i == 0) gearMinValue = 0; else gearMinValue = gearRatio[i - 1];
             gearMaxValue = gearRatio[i];
         }
-        float len = (currentSpeed - gearMinValue) / (gearMaxValue - gearMinValue) + 1;
-        GetComponent<AudioSource>().pitch = len;
+        float pitch = (currentSpeed - gearMinValue) / (gearMaxValue - gearMinValue) + 1;
+        GetComponent<AudioSource>().pitch = pitch;
     }
 
     public virtual void Update()

@@ -65,15 +65,15 @@ public class AIRaceSteering : MonoBehaviour
     {
         Array array = (Array)pathGroup.GetComponentsInChildren(typeof(Transform));
         path = new Array();
-        Transform transform;
+        Transform child;
         System.Collections.IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(array);
         while (enumerator.MoveNext())
         {
             object current = enumerator.Current;
             if (!(current is Transform)) current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(Transform));
-            transform = (Transform)current;
-            path.Add(transform);
-            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, transform);
+            child = (Transform)current;
+            path.Add(child);
+            UnityScript.Lang.UnityRuntimeServices.Update(enumerator, child);
         }
     }
 

@@ -57,25 +57,25 @@ public float VehicleIndex;
 		// Place is rebuilt from 4 every frame. Each opponent the player beats moves it up one,
 		// never above 1st.
 		position = 4;
-		float[]AIaveragePos  = new float[]{ AI1Pos.AIDistance, AI2Pos.AIDistance, AI3Pos.AIDistance };
+		float[]AIDistances  = new float[]{ AI1Pos.AIDistance, AI2Pos.AIDistance, AI3Pos.AIDistance };
 		// AI checkpoint indexes are halved, matching the point names in the AI scripts.
 		int[] AIPoints  = new int[]{ AI1Pos.CheckpointIndex / 2, AI2Pos.CheckpointIndex / 2, AI3Pos.CheckpointIndex / 2 };
 		int[] Laps  = new int[]{ this.FinishScript.AI1Laps, this.FinishScript.AI2Laps, this.FinishScript.AI3Laps };
-	for(int Lap = 0; Lap < 3; Lap++){
+	for(int ai = 0; ai < 3; ai++){
 		 // Laps decide first. On equal laps the higher checkpoint index wins, and on an equal
 		 // index the shorter distance to the next checkpoint wins.
-		 if(this.FinishScript.CarLaps > Laps[Lap]){ // Greater than AI Lap => Position Up
+		 if(this.FinishScript.CarLaps > Laps[ai]){ // Greater than AI Lap => Position Up
 				if(position > 1){
 				position--;}
-			} else if(this.FinishScript.CarLaps == Laps[Lap]){
+			} else if(this.FinishScript.CarLaps == Laps[ai]){
 		
 		 // CarPos is indexed by the saved Vehicle setting, which must be below CarPos.Length.
-		 if(CarPos[PlayerPrefs.GetInt("Vehicle")].CheckpointIndex > AIPoints[Lap]){
+		 if(CarPos[PlayerPrefs.GetInt("Vehicle")].CheckpointIndex > AIPoints[ai]){
 					if(position > 1){
 					position--;}
 				} else {
-					if(CarPos[PlayerPrefs.GetInt("Vehicle")].CheckpointIndex == AIPoints[Lap]){
-						 if(CarPos[PlayerPrefs.GetInt("Vehicle")].CarDistance < AIaveragePos[Lap]){
+					if(CarPos[PlayerPrefs.GetInt("Vehicle")].CheckpointIndex == AIPoints[ai]){
+						 if(CarPos[PlayerPrefs.GetInt("Vehicle")].CarDistance < AIDistances[ai]){
 								if(position > 1){
 								position--;
 			 	 	}
@@ -85,9 +85,9 @@ public float VehicleIndex;
 			}
 		}
 		
-		AI1Distance = AIaveragePos[0];
-		AI2Distance = AIaveragePos[1];
-		AI3Distance = AIaveragePos[2];
+		AI1Distance = AIDistances[0];
+		AI2Distance = AIDistances[1];
+		AI3Distance = AIDistances[2];
 		Vehicle = CarPos[PlayerPrefs.GetInt("Vehicle")].CarDistance;
 		
 	}
