@@ -23,7 +23,7 @@ public class AICarDetector : MonoBehaviour
 
     public virtual void Update()
     {
-        // If both are set, the second check wins and only thisLeft stays true.
+        // If both are set, the first check wins: it clears thisLeft, so only thisRight stays true.
         if (thisRight)
         {
             thisLeft = false;
